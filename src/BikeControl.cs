@@ -392,8 +392,8 @@ public class BikeControl : MonoBehaviour
     {
         isSliding = false;
         isJumping = false;
-        SmoothFollow.Instance.damp.y = 2.7f;
-        SmoothFollow.Instance.damp.z = -3.5f;
+        CamFollowSimple.Instance.offset.y = 2.7f;
+        CamFollowSimple.Instance.offset.z = -3.5f;
         _playerAnimator.SetInteger("Turn", 0);
     }
     #endregion
@@ -536,7 +536,7 @@ public class BikeControl : MonoBehaviour
             _rigidBody.AddForce(dir * 1500, ForceMode.Force);
 
             if (!IsAI)
-                SmoothFollow.Instance.target = null;
+                CamFollowSimple.Instance.player = null;
 
 
 
@@ -562,8 +562,8 @@ public class BikeControl : MonoBehaviour
         // StationTriggerExit.
         if (cols.collider.CompareTag("StationTrigger"))
         {
-            SmoothFollow.Instance.damp.y = 2.1f;
-            SmoothFollow.Instance.damp.z = -3f;
+            CamFollowSimple.Instance.offset.y = 2.1f;
+            CamFollowSimple.Instance.offset.z = -3f;
             transform.position = new Vector3(cols.transform.position.x, transform.position.y, transform.position.z);
             turningAllowed = false;
             JumpSliderControl.Instance.jumpSlideAllowed = false;
@@ -613,7 +613,7 @@ public class BikeControl : MonoBehaviour
         Debug.Log("Reset Bike " + IsAI);
         if (!IsAI)
         {
-            SmoothFollow.Instance.target = transform;
+            CamFollowSimple.Instance.player = transform;
         }
         _rigidBody.constraints = lastConstraints;
         _rigidBody.velocity = Vector3.zero;
@@ -686,8 +686,8 @@ public class BikeControl : MonoBehaviour
         }
         if (cols.GetComponent<Collider>().CompareTag("StationTriggerExit"))
         {
-            SmoothFollow.Instance.damp.y = 2.7f;
-            SmoothFollow.Instance.damp.z = -3.5f;
+            CamFollowSimple.Instance.offset.y = 2.7f;
+            CamFollowSimple.Instance.offset.z = -3.5f;
 
             if (!IsAI)
             {
@@ -722,7 +722,7 @@ public class BikeControl : MonoBehaviour
             _rigidBody.AddForce(dir * 1500, ForceMode.Force);
 
             if (!IsAI)
-                SmoothFollow.Instance.target = null;
+                CamFollowSimple.Instance.player = null;
 
             SoundManager.obj.PlaySource3Clip(1, 0, " no char sound");
         }
@@ -755,7 +755,7 @@ public class BikeControl : MonoBehaviour
             _rigidBody.AddForce(dir * 1500, ForceMode.Force);
 
             if (!IsAI)
-                SmoothFollow.Instance.target = null;
+                CamFollowSimple.Instance.player = null;
 
             SoundManager.obj.PlaySource3Clip(1, 0, " no char sound");
         }

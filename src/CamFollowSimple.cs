@@ -6,6 +6,7 @@ using UnityEngine;
 /// </summary>
 public class CamFollowSimple : MonoBehaviour
 {
+    public static CamFollowSimple Instance;
 
     //reference of camera
     Camera thisCam;
@@ -22,6 +23,11 @@ public class CamFollowSimple : MonoBehaviour
     [SerializeField]
     public Vector3 offset;
 
+
+    void Awake()
+    {
+        Instance = this;
+    }
 
     void Start()
     {

@@ -95,7 +95,7 @@ public class ChallengesHandler : MonoBehaviour
 		}
 
 		challengeSlide = tr;
-		currentChallenge = tr.GetSiblingIndex();
+		currentChallenge = tr.GetSiblingIndex() + (tr.parent.GetSiblingIndex()*9);
 
 		// These checks overwrite one another, so the last nonzero target shown wins: coins over
 		// jumps over distance.

@@ -1,0 +1,18 @@
+// Stands in for the Unity engine's UI components: they keep what is set and draw nothing.
+namespace UnityEngine.UI
+{
+    public class Text : Behaviour
+    {
+        public string text = "";
+    }
+
+    public class Image : Behaviour
+    {
+        public Color color = new Color(1, 1, 1);
+    }
+
+    public class Button : Behaviour
+    {
+        public bool interactable = true;
+    }
+}
