@@ -21,7 +21,7 @@ namespace UnityEngine
         {
             hit = default;
             N.Vector3 o = origin, d = direction.normalized;
-            foreach (var c in Host.Live<Collider>())
+            foreach (var c in Host.Live<Collider>().Where(c => c.enabled))
             {
                 N.Vector3 min = c.transform.position - c.size * 0.5f, max = c.transform.position + c.size * 0.5f;
                 float near = 0, far = maxDistance;
@@ -37,7 +37,7 @@ namespace UnityEngine
                     far = System.Math.Min(far, System.Math.Max(t1, t2));
                 }
                 bool inside = N.Vector3.Clamp(o, min, max) == o;
-                if (c.enabled && !inside && near <= far)
+                if (!inside && near <= far)
                 {
                     hit.collider = c;
                     maxDistance = near;
