@@ -216,7 +216,7 @@ public class BikeControl : MonoBehaviour
                 }
 
             }
-            if (Input.GetMouseButtonUp(0))
+            if (!Input.GetMouseButton(0))
             {
                 rightPressed = false;
                 LeftPressed = false;
@@ -665,7 +665,8 @@ public class BikeControl : MonoBehaviour
 
         }
 
-        if (cols.CompareTag("Fuel"))
+        // AI bikes leave fuel in place, as they do coins.
+        if (cols.CompareTag("Fuel") && !IsAI)
         {
             // Destroy runs at the end of the frame, so disabling the collider first stops a second
             // pickup.
@@ -779,7 +780,8 @@ public class BikeControl : MonoBehaviour
         boosterOn = true;
         Physics.IgnoreLayerCollision(8, 9);
         _speed = _orgSpeed * 1.5f;
-        // Each call schedules its own StopBooster.
+        // A new booster runs its full 10 seconds from now.
+        CancelInvoke("StopBooster");
         Invoke("StopBooster", 10);
         Debug.Log("booster activated");
         GameManager.Instance.CollectEffect();
@@ -799,7 +801,10 @@ public class BikeControl : MonoBehaviour
     void DisableShield()
     {
         boosterOn = false;
-        Physics.IgnoreLayerCollision(8, 9, false);
+        if (NeedCollision)
+        {
+            Physics.IgnoreLayerCollision(8, 9, false);
+        }
         sheildEffect.SetActive(false);
     }
     void StopBooster()

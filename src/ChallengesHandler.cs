@@ -98,9 +98,13 @@ public class ChallengesHandler : MonoBehaviour
 		currentChallenge = tr.GetSiblingIndex() + (tr.parent.GetSiblingIndex()*9);
 
 		// These checks overwrite one another, so the last nonzero target shown wins: coins over
-		// jumps over distance.
+		// jumps over fuel over distance.
 		if (_challanges [currentChallenge].taregetScore > 0) {
 			detailsTxt.text =  "Reach " + _challanges [currentChallenge].taregetScore + " meters"; 
+		}
+
+		if (_challanges [currentChallenge].targetFuels > 0) {
+			detailsTxt.text = "Collect " +  _challanges [currentChallenge].targetFuels + " fuels";
 		}
 
 		if (_challanges [currentChallenge].targetJumps > 0) {
@@ -184,8 +188,8 @@ public class ChallengesHandler : MonoBehaviour
 	{
 		UIHandler.Instance.ingameDetail.text = 
 			"Reach X " + (_challanges [currentChallenge].taregetScore - GameManager.Instance.distance) + " more";
-		// On success the run pauses, 70 cash is added, and this check cancels itself so the reward
-		// is given once.
+		// On success the run pauses, 70 cash is added, and every check of the challenge is
+		// cancelled so the reward is given once.
 		if (GameManager.Instance.distance >= _challanges [currentChallenge].taregetScore) {
 			UIHandler.Instance.ShowPage (2 , 1);
 			UIHandler.Instance.ShowScores ();
@@ -194,7 +198,7 @@ public class ChallengesHandler : MonoBehaviour
 
 			GameManager.isPause = true;
 			GameManager.coinsCollected += 70;
-			CancelInvoke ("ValidateScore");
+			CancelInvoke ();
 			// Only finishing the highest open challenge unlocks another. With 3 unlocked,
 			// finishing index 2 gives 4, while replaying index 0 leaves 3.
 			if (currentChallenge >= unlockedChallenges - 1)
@@ -216,7 +220,7 @@ public class ChallengesHandler : MonoBehaviour
 
 			GameManager.isPause = true;
 			GameManager.coinsCollected += 70;
-			CancelInvoke ("ValidateFuels");
+			CancelInvoke ();
 			if (currentChallenge >= unlockedChallenges - 1)
 				unlockedChallenges++;
 			PlayerPrefs.SetInt (GameEnums.challangesCompleted , unlockedChallenges);
@@ -237,7 +241,7 @@ public class ChallengesHandler : MonoBehaviour
 
 			GameManager.isPause = true;
 			GameManager.coinsCollected += 70;
-			CancelInvoke ("ValidateJumps");
+			CancelInvoke ();
 			if (currentChallenge >= unlockedChallenges - 1)
 				unlockedChallenges++;
 			PlayerPrefs.SetInt (GameEnums.challangesCompleted , unlockedChallenges);
@@ -259,7 +263,7 @@ public class ChallengesHandler : MonoBehaviour
 
 			GameManager.isPause = true;
 			GameManager.coinsCollected += 70;
-			CancelInvoke ("ValidateCoins");
+			CancelInvoke ();
 			if (currentChallenge >= unlockedChallenges - 1)
 				unlockedChallenges++;
 			PlayerPrefs.SetInt (GameEnums.challangesCompleted , unlockedChallenges);

@@ -42,6 +42,8 @@ public class GameManager : MonoBehaviour
         distance = 0;
         startZ = _player.transform.position.z;
 
+        // A new run ends the checks left running by a challenge that was not finished.
+        ChallengesHandler.Instance.CancelInvoke();
         if (_mode == GameMode.challenge)
         {
             ChallengesHandler.Instance.ShowTargetDetails();

@@ -253,6 +253,8 @@ public class GameTests
         Assert.Equal(1, Alpha(10));
         Assert.Equal(0.5f, Alpha(11));
 
+        ChallengesHandler.Instance.SelectChallenge(Scenes.buttons[3]);
+        Assert.Equal("Collect 1 fuels", Scenes.pages[4].GetComponentsInChildren<Text>()[0].text);
         ChallengesHandler.Instance.SelectChallenge(Scenes.buttons[10]);
         Assert.True(Scenes.pages[4].activeSelf);
         Assert.Equal("Collect 3 cash", Scenes.pages[4].GetComponentsInChildren<Text>()[0].text);
@@ -284,6 +286,16 @@ public class GameTests
             Assert.True(GameManager.coinsCollected >= 70);
             Assert.Equal(Math.Min(kind + 2, 5), PlayerPrefs.GetInt(GameEnums.challangesCompleted));
         }
+
+        // The distance check of a run left unfinished does not complete the next challenge.
+        Menu(keepPrefs: true);
+        ChallengesHandler.Instance.SelectChallenge(Scenes.buttons[0]);
+        ChallengesHandler.Instance.StartChallenge();
+        Frames(60);
+        ChallengesHandler.currentChallenge = 2;
+        SceneManager.LoadScene("Main");
+        Frames(60);
+        Assert.False(GameManager.isPause);
     }
 
     [Fact]

@@ -72,6 +72,7 @@ namespace UnityEngine
 
         public void Invoke(string method, float delay) => InvokeRepeating(method, delay, 0);
         public void InvokeRepeating(string method, float delay, float rate) => Host.invokes.Add((this, method, Host.time + delay, rate));
+        public void CancelInvoke() => Host.invokes.RemoveAll(i => i.target == this);
         public void CancelInvoke(string method) => Host.invokes.RemoveAll(i => i.target == this && i.method == method);
     }
 
