@@ -47,7 +47,7 @@ public class BikeControl : MonoBehaviour
     [SerializeField]
     ParticleSystem _particles;
     Quaternion targRotation2;
-    float val;
+    float lean;
     [SerializeField]
     Animator _playerAnimator;
     [SerializeField]
@@ -234,24 +234,24 @@ public class BikeControl : MonoBehaviour
             }
 
 
-            // val eases back toward 0 by 1 per step. The clamp stops it at 0 instead of
+            // The lean eases back toward 0 by 1 per step. The clamp stops it at 0 instead of
             // overshooting, so a lean of 30 takes 30 steps to level.
             if (!isTurning)
             {
-                if (val > 0)
+                if (lean > 0)
                 {
-                    val--;
-                    val = Mathf.Clamp(val, 0, 90);
+                    lean--;
+                    lean = Mathf.Clamp(lean, 0, 90);
                 }
                 else
                 {
-                    val++;
-                    val = Mathf.Clamp(val, -90, 0);
+                    lean++;
+                    lean = Mathf.Clamp(lean, -90, 0);
                 }
 
-                // The vector is scaled by val. With bikeDrift 0.5 and val 30, that gives yaw -15°
-                // and roll 30°.
-                targRotation = Quaternion.Euler(new Vector3(transform.rotation.x, -bikeDrift, 1) * val);
+                // The vector is scaled by the lean. With bikeDrift 0.5 and a lean of 30, that gives
+                // yaw -15° and roll 30°.
+                targRotation = Quaternion.Euler(new Vector3(transform.rotation.x, -bikeDrift, 1) * lean);
             }
         }
 
@@ -264,18 +264,18 @@ public class BikeControl : MonoBehaviour
 
             if (!isTurning)
             {
-                if (val > 0)
+                if (lean > 0)
                 {
-                    val--;
-                    val = Mathf.Clamp(val, 0, 90);
+                    lean--;
+                    lean = Mathf.Clamp(lean, 0, 90);
                 }
                 else
                 {
-                    val++;
-                    val = Mathf.Clamp(val, -90, 0);
+                    lean++;
+                    lean = Mathf.Clamp(lean, -90, 0);
                 }
 
-                targRotation = Quaternion.Euler(new Vector3(transform.rotation.x, -bikeDrift, 1) * val);
+                targRotation = Quaternion.Euler(new Vector3(transform.rotation.x, -bikeDrift, 1) * lean);
 
             }
         }
@@ -398,15 +398,15 @@ public class BikeControl : MonoBehaviour
     }
     #endregion
     /// <summary>
-    /// Reversing from a right lean snaps val to 0 first. For example, -20 + 2 clamps to 0.
+    /// Reversing from a right lean snaps it to 0 first. For example, -20 + 2 clamps to 0.
     /// </summary>
     void LeftTurn()
     {
         transform.position = transform.position - Vector3.right * .1f;
 
-        val = val + 2;
-        val = Mathf.Clamp(val, 0, 30);
-        targRotation = Quaternion.Euler(new Vector3(0, -bikeDrift, 1) * val);
+        lean = lean + 2;
+        lean = Mathf.Clamp(lean, 0, 30);
+        targRotation = Quaternion.Euler(new Vector3(0, -bikeDrift, 1) * lean);
         isTurning = true;
 
     }
@@ -417,27 +417,27 @@ public class BikeControl : MonoBehaviour
     {
         transform.position = transform.position - Vector3.right * .1f;
 
-        val = val + 4;
-        val = Mathf.Clamp(val, 0, 30);
-        targRotation = Quaternion.Euler(new Vector3(0, -bikeDrift, 1) * val);
+        lean = lean + 4;
+        lean = Mathf.Clamp(lean, 0, 30);
+        targRotation = Quaternion.Euler(new Vector3(0, -bikeDrift, 1) * lean);
         isTurning = true;
     }
     public void NormalizeTurn()
     {
         if (!isTurning)
         {
-            if (val > 0)
+            if (lean > 0)
             {
-                val -= 4;
-                val = Mathf.Clamp(val, 0, 90);
+                lean -= 4;
+                lean = Mathf.Clamp(lean, 0, 90);
             }
             else
             {
-                val += 4;
-                val = Mathf.Clamp(val, -90, 0);
+                lean += 4;
+                lean = Mathf.Clamp(lean, -90, 0);
             }
 
-            targRotation = Quaternion.Euler(new Vector3(transform.rotation.x, -bikeDrift, 1) * val);
+            targRotation = Quaternion.Euler(new Vector3(transform.rotation.x, -bikeDrift, 1) * lean);
 
         }
     }
@@ -445,9 +445,9 @@ public class BikeControl : MonoBehaviour
     {
         transform.position = transform.position + Vector3.right * .1f;
 
-        val = val - 2;
-        val = Mathf.Clamp(val, -30, 0);
-        targRotation = Quaternion.Euler(new Vector3(0, -bikeDrift, 1) * val);
+        lean = lean - 2;
+        lean = Mathf.Clamp(lean, -30, 0);
+        targRotation = Quaternion.Euler(new Vector3(0, -bikeDrift, 1) * lean);
         isTurning = true;
 
     }
@@ -456,9 +456,9 @@ public class BikeControl : MonoBehaviour
     {
         transform.position = transform.position + Vector3.right * .1f;
 
-        val = val - 4;
-        val = Mathf.Clamp(val, -30, 0);
-        targRotation = Quaternion.Euler(new Vector3(0, -bikeDrift, 1) * val);
+        lean = lean - 4;
+        lean = Mathf.Clamp(lean, -30, 0);
+        targRotation = Quaternion.Euler(new Vector3(0, -bikeDrift, 1) * lean);
         isTurning = true;
     }
     /// <summary>

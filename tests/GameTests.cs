@@ -87,7 +87,7 @@ public class GameTests
 
         Input.Release(100, 100);
         Frames(60);
-        Assert.Equal(0, Field<float>(Bike, "val"));
+        Assert.Equal(0, Field<float>(Bike, "lean"));
         Assert.True(Math.Abs(Bike.transform.rotation.z) < 0.01f);
 
         float x = At.x;
@@ -350,15 +350,15 @@ public class GameTests
         var ai = Scenes.aiBikes[0];
         float x = ai.transform.position.x;
         ai.LeftTurnAI();
-        Assert.Equal(4, Field<float>(ai, "val"));
+        Assert.Equal(4, Field<float>(ai, "lean"));
         Assert.Equal(x - 0.1f, ai.transform.position.x, 3);
         for (int i = 0; i < 8; i++)
             ai.RightTurnAI();
-        Assert.Equal(-28, Field<float>(ai, "val"));
+        Assert.Equal(-28, Field<float>(ai, "lean"));
 
         ai.PointerUp();
         ai.NormalizeTurn();
-        Assert.Equal(-24, Field<float>(ai, "val"));
+        Assert.Equal(-24, Field<float>(ai, "lean"));
     }
 
     [Fact]
