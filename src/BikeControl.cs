@@ -46,7 +46,7 @@ public class BikeControl : MonoBehaviour
     ParticleSystem.MainModule _mainMod;
     [SerializeField]
     ParticleSystem _particles;
-    Quaternion targRotation2;
+    Quaternion handleRotation;
     float lean;
     [SerializeField]
     Animator _playerAnimator;
@@ -286,8 +286,8 @@ public class BikeControl : MonoBehaviour
         transform.rotation = Quaternion.Slerp(transform.rotation, targRotation, Time.deltaTime * 20);
 
         // The handle turns against the lean, with the z component of the target quaternion halved.
-        targRotation2 = new Quaternion(targRotation.x, targRotation.y, targRotation.z / 2, targRotation.w);
-        handle.localRotation = Quaternion.Slerp(handle.localRotation, Quaternion.Inverse(targRotation2),
+        handleRotation = new Quaternion(targRotation.x, targRotation.y, targRotation.z / 2, targRotation.w);
+        handle.localRotation = Quaternion.Slerp(handle.localRotation, Quaternion.Inverse(handleRotation),
                                                  Time.deltaTime * 20);
 
         // Keeps the bike inside x -4 to 4.
@@ -685,7 +685,7 @@ public class BikeControl : MonoBehaviour
             _playerAnimator.SetInteger("Turn", 0);
 
         }
-        if (cols.GetComponent<Collider>().CompareTag("StationTriggerExit"))
+        if (cols.CompareTag("StationTriggerExit"))
         {
             CamFollowSimple.Instance.offset.y = 2.7f;
             CamFollowSimple.Instance.offset.z = -3.5f;
