@@ -57,8 +57,6 @@ public class CamFollowSimple : MonoBehaviour
     public void SetOffsetZ(float val)
     {
         // Only z changes, and x and y of the offset keep their values.
-        Vector3 vector = offset;
-        vector.z = val;
-        offset = vector;
+        offset.z = val;
     }
 }
